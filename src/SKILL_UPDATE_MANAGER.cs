@@ -74,21 +74,21 @@ public class SKILL_UPDATE_MANAGER : MonoBehaviour
     {
         // An int of 1 marks an unlock; while it holds, the lock stays hidden and the key is
         // rewritten every frame.
-        if (SKILL_UNLOCK_MANAGE.particle_int == 1)
+        if (particle_int == 1)
         {
         SetOFF_Button_Particle.SetActive(false);
         SKILL_Image_Particle.sprite = UNLOKCED_Particle;
-        SKILL_UNLOCK_MANAGE.particle_unlock = true;
-        SKILL_UNLOCK_MANAGE.particle_int = 1;
+        particle_unlock = true;
+        particle_int = 1;
         PlayerPrefs.SetInt(SAVEDATA_Particle, particle_int);
         }
         
-        if (SKILL_UNLOCK_MANAGE.explode_int == 1)
+        if (explode_int == 1)
         {
             SetOFF_Button_explode.SetActive(false);
             SKILL_Image_explode.sprite = UNLOKCED_explode;
-            SKILL_UNLOCK_MANAGE.explode_unlock = true;
-            SKILL_UNLOCK_MANAGE.explode_int = 1;
+            explode_unlock = true;
+            explode_int = 1;
             PlayerPrefs.SetInt(SAVEDATA_Explode, explode_int);
         }
 

@@ -24,9 +24,11 @@ public class SpawnRotateObj : MonoBehaviour
         Vector3 rotation = new Vector3(RotateX, RotateY, RotateZ);
         while (true)
         {
-            // Float Random.Range includes both ends; this loop ignores Pause and spawns one object
-            // per wait.
+            // Float Random.Range includes both ends; one object per wait, none for a wait that ends
+            // while paused.
             yield return new WaitForSeconds(Random.Range(spawnTimeMin, spawnTimeMax));
+            if (Pause.isPaused)
+                continue;
             int SpawnIndex = Random.Range(0, SpawnPoints.Length);
             Transform SpawnPoint = SpawnPoints[SpawnIndex];
             GameObject Prefab =  (GameObject)Instantiate(Prefabs, SpawnPoint.position, Quaternion.Euler(rotation));

@@ -32,7 +32,7 @@ public class SpawnSkill : MonoBehaviour
         Prefabs[1] = BoostChance;
 
         // Explode is allowed by its unlock flag or by reaching level 30.
-        if (SKILL_UNLOCK_MANAGE.explode_unlock || Exp.level == 30 || Exp.level >= 30)
+        if (SKILL_UPDATE_MANAGER.explode_unlock || Exp.level == 30 || Exp.level >= 30)
         {
         Prefabs[2] = ExplodeChance;
         }
@@ -45,8 +45,8 @@ public class SpawnSkill : MonoBehaviour
 
         Prefabs[4] = DoubleSizeChance;
 
-        // Particle is allowed by its flag or level 30.
-        if (SKILL_UNLOCK_MANAGE.particle_unlock || Exp.level == 30 || Exp.level >= 30)
+        // Particle is allowed by its flag or level 20.
+        if (SKILL_UPDATE_MANAGER.particle_unlock || Exp.level == 20 || Exp.level >= 20)
         {
         Prefabs[5] = ParticleChance;
         }
@@ -67,7 +67,7 @@ public class SpawnSkill : MonoBehaviour
     	Prefabs[0] = ShieldChance;
         Prefabs[1] = BoostChance;
 
-        if (SKILL_UNLOCK_MANAGE.explode_unlock || Exp.level == 30 || Exp.level >= 30)
+        if (SKILL_UPDATE_MANAGER.explode_unlock || Exp.level == 30 || Exp.level >= 30)
         {
         Prefabs[2] = ExplodeChance;
         }
@@ -79,7 +79,7 @@ public class SpawnSkill : MonoBehaviour
 
         Prefabs[4] = DoubleSizeChance;
 
-        if (SKILL_UNLOCK_MANAGE.particle_unlock || Exp.level == 30 || Exp.level >= 30)
+        if (SKILL_UPDATE_MANAGER.particle_unlock || Exp.level == 20 || Exp.level >= 20)
         {
         Prefabs[5] = ParticleChance;
         }

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Live-enemy count that the enemies raise in Start and lower when they are removed.
+/// </summary>
+public class SpawnObjEnemyC4 : MonoBehaviour
+{
+    public static int limitSpawn = 0;
+}
