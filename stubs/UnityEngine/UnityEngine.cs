@@ -82,12 +82,15 @@ namespace UnityEngine
 
         public void SetActive(bool value) => activeSelf = value;
 
-        public T AddComponent<T>() where T : Component, new()
+        public Component AddComponent(Type componentType)
         {
-            var component = new T { gameObject = this };
+            var component = (Component)Activator.CreateInstance(componentType);
+            component.gameObject = this;
             components.Add(component);
             return component;
         }
+
+        public T AddComponent<T>() where T : Component, new() => (T)AddComponent(typeof(T));
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
