@@ -137,7 +137,7 @@ static void Report(string title)
 {
     Console.WriteLine($"-- {title} at {Time.time:0.00} s: score {GettingScore.score}, exp {Exp.exp}, level {Exp.level}, SpawnSkill.spawned {SpawnSkill.spawned}, RotateLaser.spd {RotateLaser.spd}");
     Console.WriteLine($"   limitSpawn: SpawnObjEnemy {SpawnObjEnemy.limitSpawn}, SpawnObjEnemyC4 {SpawnObjEnemyC4.limitSpawn}, SpawnObjEnemyC4_Tanker {SpawnObjEnemyC4_Tanker.limitSpawn}, "
-        + $"SpawnObjDestruction {SpawnObjDestruction.limitSpawn}, SpawnObjWing01 {SpawnObjWing01.limitSpawn}, SpawnObj_BOSS {SpawnObj_BOSS.limitSpawn}, SpawnEnemyRandom {SpawnEnemyRandom.limitSpawn}");
+        + $"SpawnObjDestruction {SpawnObjDestruction.limitSpawn}, SpawnObjWing01 {SpawnObjWing01.limitSpawn}, SpawnObj_BOSS {SpawnObj_BOSS.limitSpawn}, SpawnEnemyRandom {SpawnEnemyRandom.limitSpawn}, Spawn_Particle_SKIN {Spawn_Particle_SKIN.limitSpawn}");
     foreach (var name in Engine.Scene.Where(o => o.activeInHierarchy).GroupBy(o => o.name).OrderBy(g => g.Key))
         Console.WriteLine($"   {name.Count()} x {name.Key}");
 }
