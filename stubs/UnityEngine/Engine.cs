@@ -97,7 +97,7 @@ namespace UnityEngine
                 {
                     var a = colliders[i];
                     var b = colliders[j];
-                    if (a.gameObject != b.gameObject && Overlap(a, b) && !touching.Contains((a, b)) && !touching.Contains((b, a)))
+                    if (a.gameObject != b.gameObject && Overlap(a, b) && !touching.Contains((a, b)))
                     {
                         touching.Add((a, b));
                         Send(a.gameObject, "OnTriggerEnter2D", b);
