@@ -129,6 +129,11 @@ public class SpawnSkill : MonoBehaviour
 				{
 					int spawnPointIndex = Random.Range(0,SpawnPoints.Length);
 					int prefabsIndex = Random.Range(0,Prefabs.Length);
+					// A locked slot that is still empty is picked again.
+					while (Prefabs[prefabsIndex] == null)
+					{
+						prefabsIndex = Random.Range(0,Prefabs.Length);
+					}
 					Transform spawnPoint = SpawnPoints[spawnPointIndex];
 					GameObject Prefab = Prefabs[prefabsIndex];
 

@@ -125,6 +125,15 @@ public class SpawnerTests : Scene
         Assert.Equal(2, PowerUps());
         Engine.Run(4.3f);
         Assert.Equal(4, PowerUps());
+
+        // Below level 20 the locked slots are empty: each point still gets one unlocked power-up.
+        Engine.LoadEmptyScene();
+        Exp.level = 0;
+        Skills().SpawnPoints = Points(0, 1, 2, 3, 4, 5, 6, 7, 8, 9);
+        SpawnSkill.spawned = 6;
+        Engine.Run(2.1f);
+        Assert.Equal(10, PowerUps());
+        Assert.Equal(0, SpawnSkill.spawned);
     }
 
     [Fact]
