@@ -57,7 +57,7 @@ public class SpawnObjWing01 : MonoBehaviour
 			// another none.
 			int spawnPointIndex = Random.Range(0, SpawnPoints.Length);
 			Transform spawnPoint = SpawnPoints[spawnPointIndex];
-			GameObject Prefab = (GameObject)Instantiate(Prefabs, spawnPoint.position, Quaternion.identity);
+			Instantiate(Prefabs, spawnPoint.position, Quaternion.identity);
 		}
 	}
 

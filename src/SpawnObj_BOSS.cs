@@ -51,7 +51,7 @@ public class SpawnObj_BOSS : MonoBehaviour
         {
             int spawnPointIndex = Random.Range(0, SpawnPoints.Length);
             Transform spawnPoint = SpawnPoints[spawnPointIndex];
-            GameObject Prefab = (GameObject)Instantiate(Prefabs, spawnPoint.position, Quaternion.identity);
+            Instantiate(Prefabs, spawnPoint.position, Quaternion.identity);
         }
     }
 

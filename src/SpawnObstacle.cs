@@ -29,7 +29,7 @@ public class SpawnObstacle : MonoBehaviour
 				{
 					int spawnPointIndex = Random.Range(0,SpawnPoints.Length);
 					Transform spawnPoint = SpawnPoints[spawnPointIndex];
-					GameObject Prefab = (GameObject)Instantiate(Prefabs,spawnPoint.position,Quaternion.identity);
+					Instantiate(Prefabs,spawnPoint.position,Quaternion.identity);
 
 				}	
 	}	

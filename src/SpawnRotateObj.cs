@@ -31,7 +31,7 @@ public class SpawnRotateObj : MonoBehaviour
                 continue;
             int SpawnIndex = Random.Range(0, SpawnPoints.Length);
             Transform SpawnPoint = SpawnPoints[SpawnIndex];
-            GameObject Prefab =  (GameObject)Instantiate(Prefabs, SpawnPoint.position, Quaternion.Euler(rotation));
+            GameObject Prefab = Instantiate(Prefabs, SpawnPoint.position, Quaternion.Euler(rotation));
             // Each copy is destroyed Destroytime seconds after it appears.
             Destroy(Prefab, Destroytime);
         }

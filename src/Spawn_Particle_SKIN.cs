@@ -55,7 +55,7 @@ public class Spawn_Particle_SKIN : MonoBehaviour
 		{
 			int spawnPointIndex = Random.Range(0, SpawnPoints.Length);
 			Transform spawnPoint = SpawnPoints[spawnPointIndex];
-			GameObject Prefab = (GameObject)Instantiate(Prefabs, spawnPoint.position, Quaternion.identity);
+			Instantiate(Prefabs, spawnPoint.position, Quaternion.identity);
 		}
 	}
 
