@@ -63,25 +63,25 @@ public class EnemyC4_Tanker : MonoBehaviour
 
             if(player != null)
             {
-                var P = player.transform;
+                var target = player.transform;
 
                 //move to player 
-                if (Vector2.Distance(transform.position, P.position) > StopDistance)
+                if (Vector2.Distance(transform.position, target.position) > StopDistance)
                 {
-                    transform.position = Vector2.MoveTowards(transform.position, P.position, Speed * Time.fixedDeltaTime);
+                    transform.position = Vector2.MoveTowards(transform.position, target.position, Speed * Time.fixedDeltaTime);
                 }
-                else if (Vector2.Distance(transform.position, P.position) < StopDistance && Vector2.Distance(transform.position, P.position) > RetreatDistance)
+                else if (Vector2.Distance(transform.position, target.position) < StopDistance && Vector2.Distance(transform.position, target.position) > RetreatDistance)
                 {
                     transform.position = this.transform.position;
                 }
-                else if (Vector2.Distance(transform.position, P.position) < RetreatDistance)
+                else if (Vector2.Distance(transform.position, target.position) < RetreatDistance)
                 {
                     // A negative max delta makes MoveTowards step directly away from the player.
-                    transform.position = Vector2.MoveTowards(transform.position, P.position, -Speed * Time.fixedDeltaTime);
+                    transform.position = Vector2.MoveTowards(transform.position, target.position, -Speed * Time.fixedDeltaTime);
                 }
 
                 //Shooting
-                if(Vector2.Distance(transform.position, P.position) < ShootDistance)
+                if(Vector2.Distance(transform.position, target.position) < ShootDistance)
                 {
                     // timeShoot starts at 0, so the first bullet fires as soon as the player is in
                     // range; the countdown only runs while in range.
